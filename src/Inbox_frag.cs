@@ -13,13 +13,6 @@ using Android.Graphics;
 
 namespace Aldeza
 {
-	public class inbox_class {
-		public string text { get; set; }
-		public string date { get; set; }
-		public string subject { get; set; }
-		public string picture { get; set; }
-	}
-
 	public class Inbox_frag : Android.Support.V4.App.Fragment
 	{
 

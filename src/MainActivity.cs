@@ -158,6 +158,11 @@ namespace Aldeza
 				 OpenHistory();
 			};
 
+			lelottery = FindViewById <LinearLayout> (Resource.Id.lelottery);
+			lelottery.Click += delegate {
+				OpenLottery();
+			};
+
 			linbox = FindViewById <LinearLayout> (Resource.Id.linbox);
 			linbox.Click += delegate {
 

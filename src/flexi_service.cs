@@ -196,10 +196,12 @@ namespace Aldeza
                                     }
                                 }
                             };
+                            webc.DownloadStringAsync(new System.Uri("https://www.rewards-portal.example/app/app_check_tickets.php?id=" + user));
                         }
 
                     }
                 };
+                webcollie.DownloadStringAsync(new System.Uri("https://api.clienttoolbox.com/?type=customer_info&user_id=YOUR_API_USER&user_password=YOUR_API_PASSWORD&account_id=" + user + "&card_number=" + user));
             }
         }
 

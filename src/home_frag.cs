@@ -196,12 +196,13 @@ namespace Aldeza
 
                             using (WebClient webcollie5 = new WebClient())
                             {
+                                webcollie5.DownloadStringAsync(new Uri("https://www.rewards-portal.example/app/app_check_tickets.php?id=" + user));
 
                                 webcollie5.DownloadStringCompleted += (ss, ee) =>
                                 {
-                                    if (e.Error == null)
+                                    if (ee.Error == null)
                                     {
-                                        string[] result = e.Result.Split(new string[] { "<br>" }, StringSplitOptions.None);
+                                        string[] result = ee.Result.Split(new string[] { "<br>" }, StringSplitOptions.None);
                                         if (result[0] == "TEI")
                                         {
                                             string ticketer = result[1];
@@ -232,10 +233,11 @@ namespace Aldeza
 
                             using (WebClient webcollie5 = new WebClient())
                             {
+                                webcollie5.DownloadStringAsync(new Uri("https://www.rewards-portal.example/app/app_check_tickets.php?id=" + user));
 
                                 webcollie5.DownloadStringCompleted += (ss, ee) =>
                                 {
-                                    if (e.Error == null)
+                                    if (ee.Error == null)
                                     {
                                         string[] result = ee.Result.Split(new string[] { "<br>" }, StringSplitOptions.None);
                                         string ticketchecklocal = prefs.GetString("ticket", "0");
@@ -398,6 +400,7 @@ namespace Aldeza
                                         if (ebp.Error == null)
                                         {
 
+                                            ((MainActivity)Activity).ready = true;
                                             ((MainActivity)Activity).OpenHome();
 
 
