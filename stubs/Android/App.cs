@@ -140,7 +140,7 @@ namespace Android.App
 
 	public class PendingIntent : Java.Lang.Object
 	{
-		Intent intent;
+		internal Intent intent;
 		bool oneShot, sent;
 
 		public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)

@@ -241,7 +241,8 @@ namespace Android
 		public string ListNotifications()
 		{
 			lock (Notifications)
-				return string.Concat(Notifications.Select((n, k) => $"{k + 1}. {n.Title}: {n.Text}" + (n.BigText != null && n.BigText != n.Text ? " / " + n.BigText : "") + "\n"));
+				return string.Concat(Notifications.Select((n, k) => $"{k + 1}. {n.Title}: {n.Text}" + (n.BigText != null && n.BigText != n.Text ? " / " + n.BigText : "")
+					+ (n.ContentIntent != null ? " (opens " + n.ContentIntent.intent.Component.Name + ")" : "") + "\n"));
 		}
 
 		/// <summary>The user taps notification number n (from 1).</summary>
