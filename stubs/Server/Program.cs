@@ -20,7 +20,7 @@ namespace Server
 {
 	public sealed class PortalServer : IDisposable
 	{
-		public const string Points = "3424012101241000", Baby = "1334510611625117", Sam = "3781819582120297";
+		public const string Baby = "1334510611625117";
 		public readonly XElement Data;
 		public readonly string Address;
 		readonly string pictures;
