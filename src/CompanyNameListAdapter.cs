@@ -44,7 +44,7 @@ namespace Aldeza
 
             TextView name = row.FindViewById<TextView>(Resource.Id.txtName);
 
-            name.Text = "Date: " + mItems[position].name;
+            name.Text = mItems[position].name;
 
             return row;
         }

@@ -62,6 +62,8 @@ namespace Aldeza
 
 		public bool ready;
 
+		static Random x = new Random();
+
 		public Android.Support.V7.Widget.Toolbar mToolbar;
 
 		private MyActionBarDrawerToggle mDrawerToggle;
@@ -262,7 +264,6 @@ namespace Aldeza
 				.SetSound (RingtoneManager.GetDefaultUri (RingtoneType.Notification))
 				.SetContentIntent (pendingIntent);
 
-			Random x = new Random();
 			int rnum = x.Next(0,9999);
 
 			// Build the notification:

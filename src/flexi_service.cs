@@ -178,6 +178,7 @@ namespace Aldeza
                                     {
 
                                         int newtickets = serverticket - localticket;
+                                        System.Random rnd = new System.Random();
                                         for (int i = newtickets; i > 0; i--)
                                         {
                                             Intent intent = new Intent(this, typeof(login_frag));
@@ -187,11 +188,13 @@ namespace Aldeza
                                             bre.BigText("Congratulations, you just received a new Flexi-Life E-Lottery ticket!");
                                             var notificationBuilder = new Android.App.Notification.Builder(this).SetSmallIcon(Resource.Drawable.flexinoti).SetContentTitle("Flexi-Life").SetContentText("Congratulations, you just received a new Flexi- Life E - Lottery ticket!").SetAutoCancel(true).SetStyle(bre).SetSound(Android.Media.RingtoneManager.GetDefaultUri(Android.Media.RingtoneType.Notification)).SetContentIntent(pendingIntent);
 
-                                            System.Random rnd = new System.Random();
                                             int messageId = rnd.Next(0, 9999);
                                             var notificationManager = (NotificationManager)GetSystemService(NotificationService);
                                             notificationManager.Notify(messageId, notificationBuilder.Build());
                                         }
+                                        ISharedPreferencesEditor prefEditor = prefs.Edit();
+                                        prefEditor.PutString("ticket", result[1]);
+                                        prefEditor.Commit();
 
                                     }
                                 }

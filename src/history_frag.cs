@@ -45,7 +45,7 @@ namespace Aldeza
                 webcollie.DownloadStringCompleted += (sender, e) =>
                 {
 
-                    if (e.Error == null)
+                    if (e.Error == null && Activity != null)
                     {
 
                         separatedString = e.Result;
@@ -152,6 +152,7 @@ namespace Aldeza
                                                 {
                                                     list.RemoveAt(list.Count - 1);
                                                     chid = false;                                                    
+                                                    inside = false;
                                                 }
                                             }
 

@@ -218,7 +218,7 @@ namespace Aldeza
 
                                         prefEditor.Commit();
 
-                                        Context.StartService(new Intent(Context, typeof(flexi_service)));
+                                        Android.App.Application.Context.StartService(new Intent(Android.App.Application.Context, typeof(flexi_service)));
 
                                     }
 
@@ -237,7 +237,7 @@ namespace Aldeza
 
                                 webcollie5.DownloadStringCompleted += (ss, ee) =>
                                 {
-                                    if (ee.Error == null)
+                                    if (ee.Error == null && Activity != null)
                                     {
                                         string[] result = ee.Result.Split(new string[] { "<br>" }, StringSplitOptions.None);
                                         string ticketchecklocal = prefs.GetString("ticket", "0");
@@ -393,11 +393,11 @@ namespace Aldeza
                                 using (var webcolliebp = new WebClient())
                                 {
 
-                                    webcolliebp.DownloadStringAsync(new Uri("http://www.rewards-portal.example/alltogether/app_convert_babypoints.php?id=" + user + "&mount=" + newbaby));
+                                    webcolliebp.DownloadStringAsync(new Uri("https://www.rewards-portal.example/alltogether/app_convert_babypoints.php?id=" + user + "&mount=" + newbaby));
 
                                     webcolliebp.DownloadStringCompleted += (sbp, ebp) =>
                                     {
-                                        if (ebp.Error == null)
+                                        if (ebp.Error == null && Activity != null)
                                         {
 
                                             ((MainActivity)Activity).ready = true;
@@ -534,7 +534,13 @@ namespace Aldeza
 
         public async void ChangeImage()
         {
+            ImageView shown = theimg;
             await Task.Delay(3000);
+            // the fragment is gone, or its view was made anew with a loop of its own
+            if (Activity == null || shown != theimg)
+            {
+                return;
+            }
             switch (hisabuta)
             {
                 case 0:

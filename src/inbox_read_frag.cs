@@ -75,7 +75,8 @@ namespace Aldeza
 
 
 			} catch {
-				Toast.MakeText (this.Context, "Error loading picture...", ToastLength.Short).Show ();
+				if (this.Context != null)
+					Toast.MakeText (this.Context, "Error loading picture...", ToastLength.Short).Show ();
 			}
 
 
@@ -106,7 +107,8 @@ namespace Aldeza
 
 
 			}catch {
-				Toast.MakeText(this.Context, "Error loading picture...", ToastLength.Short).Show();
+				if (this.Context != null)
+					Toast.MakeText(this.Context, "Error loading picture...", ToastLength.Short).Show();
 			}
 
 			return null;

@@ -24,6 +24,8 @@ namespace Aldeza
 
 		const int RequestLocationId = 0;
 
+		bool asked;
+
 		protected override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
@@ -36,6 +38,12 @@ namespace Aldeza
 		{
 			
 			base.OnResume();
+
+			// the resume that follows the permission prompt: its answer is handled in OnRequestPermissionsResult
+			if (asked) {
+				asked = false;
+				return;
+			}
 
 			if((int) Android.OS.Build.VERSION.SdkInt < 23){
 
@@ -69,14 +77,14 @@ namespace Aldeza
 			if (requestCode == RequestLocationId)
 			{
 				
-				if (grantResults.Length > 0 && grantResults[0] == Android.Content.PM.Permission.Granted)
+				if (grantResults.Length > 0 && grantResults[System.Array.IndexOf(permissions, Android.Manifest.Permission.WriteExternalStorage)] == Android.Content.PM.Permission.Granted)
 				{
-					// if the user DID give us all these permissions
+					// if the user DID give us the storage permission
 
 					StartActivity(new Intent(Android.App.Application.Context, typeof(login_frag)));
 
 				} else {
-					// if the user DID'T give us all these permissions
+					// if the user DID'T give us the storage permission
 					Toast.MakeText(this, "Permission is denied...", ToastLength.Long).Show();
 
 				}
@@ -112,6 +120,7 @@ namespace Aldeza
 
 
 			// call the permision alert for the first time
+			asked = true;
 			RequestPermissions(Permissionslist, RequestLocationId);
 		}
 	}

@@ -214,7 +214,9 @@ namespace Android
 			for (int k = 0; k < asked.Length; k++)
 				permissions[asked[k]] = results[k] == Permission.Granted;
 			Save("permissions", permissions.Select(p => p.Key + "=" + (p.Value ? "granted" : "denied")));
-			if (!who.Finished) who.OnRequestPermissionsResult(code, asked, results);
+			if (who.Finished) return;
+			who.OnRequestPermissionsResult(code, asked, results);
+			who.OnResume();
 		}
 
 		// What the phone shows outside the app

@@ -10,7 +10,10 @@ namespace Android.Support.V4.App
 {
 	public class Fragment : Java.Lang.Object
 	{
-		public FragmentActivity Activity { get; internal set; }
+		internal FragmentActivity Host;
+
+		/// <summary>Null once another fragment has taken its place or its activity has finished: Android has detached it.</summary>
+		public FragmentActivity Activity => Host?.Finished == false ? Host : null;
 
 		public Context Context => Activity;
 
@@ -23,6 +26,8 @@ namespace Android.Support.V4.App
 
 	public class FragmentActivity : Android.App.Activity
 	{
+		internal readonly Dictionary<int, Fragment> Added = new Dictionary<int, Fragment>();
+
 		public FragmentManager SupportFragmentManager => new FragmentManager { activity = this };
 	}
 
@@ -51,7 +56,9 @@ namespace Android.Support.V4.App
 				foreach (var (id, fragment) in replaces)
 				{
 					var container = activity.FindViewById<ViewGroup>(id);
-					fragment.Activity = activity;
+					if (activity.Added.TryGetValue(id, out var old)) old.Host = null;
+					activity.Added[id] = fragment;
+					fragment.Host = activity;
 					fragment.OnCreate(null);
 					var view = fragment.OnCreateView(LayoutInflater.From(activity), container, null);
 					container.Kids.Clear();

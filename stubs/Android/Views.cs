@@ -193,7 +193,7 @@ namespace Android.Widget
 		Device dev;
 		string text;
 
-		public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast { dev = context?.Dev ?? Device.Current, text = text };
+		public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast { dev = context.Dev, text = text };
 
 		public void Show() => dev.Toast(text);
 	}

@@ -29,6 +29,8 @@ namespace Aldeza.Tests
 				Assert.Contains(Manifest.Permission.WriteExternalStorage, p.Device.Prompts[0]);
 				p.Device.Allow();
 				p.Until(() => p.Device.Top is login_frag);
+				p.Device.Wait(2500);
+				lock (p.Log) Assert.Single(p.Log, line => line == "activity: login_frag");
 			}
 			using (var p = new Phone(data))
 			{

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Xunit;
@@ -74,6 +76,45 @@ namespace Aldeza.Tests
 		}
 
 		[Fact]
+		public void Home_left_before_its_downloads_end_notifies_at_the_next_visit()
+		{
+			using var p = new Phone();
+			p.Prefs.Edit().PutString("ticket", "2").Commit();
+			lock (p.Server.Data)
+			{
+				p.SignedIn(Phone.A);
+				p.Ready();
+				p.Device.Tap("lhistory");
+				p.See("#listView1");
+			}
+			p.Until(() => p.Member(Phone.A).Elements("ticket").Count() == 4);
+			p.Device.Wait(1000);
+			p.NoCrash();
+			Assert.Equal(("2", 0), (p.Prefs.GetString("ticket", ""), p.Device.Notifications.Count));
+			p.Device.Back();
+			p.Until(() => p.Device.Notifications.Count == 2);
+			p.See("#txtTitle \"5\"");
+		}
+
+		[Fact]
+		public void History_left_before_its_download_ends()
+		{
+			using var p = new Phone();
+			p.SignedIn(Phone.B);
+			p.See("#txtN \"12\"");
+			p.Ready();
+			lock (p.Server.Data)
+			{
+				p.Device.Tap("lhistory");
+				p.See("#listView1");
+				p.Ready();
+				p.Device.Back();
+			}
+			p.See("#txtN \"12\"");
+			p.NoCrash();
+		}
+
+		[Fact]
 		public void Inbox_message_opens_with_its_picture_and_back_returns()
 		{
 			using var p = new Phone();
@@ -107,6 +148,29 @@ namespace Aldeza.Tests
 			p.Until(() => p.Device.Toasts.Count == 1);
 			Assert.Equal("Error loading picture...", p.Device.Toasts[0]);
 			Assert.True(p.Shows("#sub \"Holiday draw\""));
+		}
+
+		[Fact]
+		public void Read_screen_left_before_its_picture_fails()
+		{
+			using var p = new Phone();
+			p.SignedIn(Phone.B);
+			p.Ready();
+			p.Device.Tap("linbox");
+			p.See("#dashnode_exercisetitle \"Holiday draw\"");
+			p.Server.Dispose();
+			var silent = new TcpListener(IPEndPoint.Parse(p.Server.Address));
+			silent.Start();
+			p.Ready();
+			p.Device.Item("ListView1", 0);
+			p.See("#sub \"Holiday draw\"");
+			p.Ready();
+			p.Device.Back();
+			p.See("#ListView1");
+			silent.Stop();
+			p.Device.Wait(1000);
+			p.NoCrash();
+			Assert.Empty(p.Device.Toasts);
 		}
 
 		[Fact]

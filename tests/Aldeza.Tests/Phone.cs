@@ -20,6 +20,8 @@ namespace Aldeza.Tests
 		static int port = 5300;
 		public readonly PortalServer Server;
 		public readonly Device Device;
+		/// <summary>What the device printed: activities, toasts, notifications and the app's crashes.</summary>
+		public readonly List<string> Log = new List<string>();
 
 		public Phone(string dataDir = null)
 		{
@@ -27,10 +29,16 @@ namespace Aldeza.Tests
 			Server = new PortalServer(Path.Combine(AppContext.BaseDirectory, "server", "data.xml"), address);
 			Server.Start();
 			var hosts = new Dictionary<string, string> { ["api.clienttoolbox.com"] = address, ["www.rewards-portal.example"] = address };
-			Device = new Device(typeof(intro_splash).Assembly, dataDir ?? NewFolder(), hosts) { Log = _ => { } };
+			Device = new Device(typeof(intro_splash).Assembly, dataDir ?? NewFolder(), hosts);
+			Device.Log = line => { lock (Log) Log.Add(line); };
 		}
 
 		public static string NewFolder() => Path.Combine(Path.GetTempPath(), "aldeza-" + Guid.NewGuid());
+
+		public void NoCrash()
+		{
+			lock (Log) Assert.DoesNotContain(Log, line => line.StartsWith("crash"));
+		}
 
 		public ISharedPreferences Prefs => Android.App.Application.Context.GetSharedPreferences("Flexi", FileCreationMode.Private);
 

@@ -35,6 +35,7 @@ namespace Aldeza.Tests
 			using var p = FirstHomeVisit();
 			p.Device.Service<flexi_service>().GetFullPoints();
 			p.Until(() => p.Device.Notifications.Count == 2);
+			p.Until(() => p.Prefs.GetString("ticket", "") == "3");
 			Assert.All(p.Device.Notifications, n => Assert.Equal("Flexi-Life", n.Title));
 		}
 
