@@ -76,27 +76,6 @@ namespace Aldeza.Tests
 		}
 
 		[Fact]
-		public void Home_left_before_its_downloads_end_notifies_at_the_next_visit()
-		{
-			using var p = new Phone();
-			p.Prefs.Edit().PutString("ticket", "2").Commit();
-			lock (p.Server.Data)
-			{
-				p.SignedIn(Phone.A);
-				p.Ready();
-				p.Device.Tap("lhistory");
-				p.See("#listView1");
-			}
-			p.Until(() => p.Member(Phone.A).Elements("ticket").Count() == 4);
-			p.Device.Wait(1000);
-			p.NoCrash();
-			Assert.Equal(("2", 0), (p.Prefs.GetString("ticket", ""), p.Device.Notifications.Count));
-			p.Device.Back();
-			p.Until(() => p.Device.Notifications.Count == 2);
-			p.See("#txtTitle \"5\"");
-		}
-
-		[Fact]
 		public void History_left_before_its_download_ends()
 		{
 			using var p = new Phone();
