@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Gms.Gcm;
 using Android.Media;
 using Android.OS;
-using UrlParser;
 
 
 namespace Aldeza

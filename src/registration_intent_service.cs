@@ -4,7 +4,6 @@ using Android.OS;
 using Android.Gms.Iid;
 using Android.Gms.Gcm;
 using System.Net.Http;
-using UrlParser;
 
 
 namespace Aldeza

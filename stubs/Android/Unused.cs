@@ -8,4 +8,3 @@ namespace Android.Support.V4.View { internal class Unused { } }
 namespace Android.Support.V7.View { internal class Unused { } }
 namespace Android.Util { internal class Unused { } }
 namespace Android.Views.InputMethods { internal class Unused { } }
-namespace UrlParser { internal class Unused { } }
