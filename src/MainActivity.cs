@@ -62,7 +62,7 @@ namespace Aldeza
 
 		public bool ready;
 
-		static Random x = new Random();
+		static Random rnd = new Random();
 
 		public Android.Support.V7.Widget.Toolbar mToolbar;
 
@@ -122,7 +122,7 @@ namespace Aldeza
 
 			mLeftDrawer.Adapter = mAdapter;
 
-			mLeftDrawer.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(clickdabool);
+			mLeftDrawer.ItemClick += new EventHandler<AdapterView.ItemClickEventArgs>(DrawerItemClick);
 
 			mDrawerLayout.AddDrawerListener(mDrawerToggle);
 
@@ -195,7 +195,7 @@ namespace Aldeza
 
 		}
 
-		public async void TwoSecDelay() {
+		public async void OneSecDelay() {
 
 			await System.Threading.Tasks.Task.Delay (1*1000);
 			ready = true;
@@ -211,8 +211,8 @@ namespace Aldeza
 
 				var transaction = SupportFragmentManager.BeginTransaction ();
 
-				home_frag people_frag = new home_frag ();
-				transaction.Replace (Resource.Id.safas, people_frag, "Home");
+				home_frag fragment = new home_frag ();
+				transaction.Replace (Resource.Id.safas, fragment, "Home");
 				transaction.CommitAllowingStateLoss ();
 
 				btnhome.SetImageResource(Resource.Drawable.ionicons_home_32_a);		
@@ -220,7 +220,7 @@ namespace Aldeza
 				history.SetImageResource(Resource.Drawable.ionicons_chatbubbles_32_b);		
 				inbox.SetImageResource(Resource.Drawable.ionicons_email_32_d);	
 
-			TwoSecDelay ();
+			OneSecDelay ();
 			}
 		}
 
@@ -264,7 +264,7 @@ namespace Aldeza
 				.SetSound (RingtoneManager.GetDefaultUri (RingtoneType.Notification))
 				.SetContentIntent (pendingIntent);
 
-			int rnum = x.Next(0,9999);
+			int rnum = rnd.Next(0,9999);
 
 			// Build the notification:
 
@@ -285,18 +285,18 @@ namespace Aldeza
 			return base.OnOptionsItemSelected(item);
 		}
 
-		public void clickdabool(object sender, Android.Widget.AdapterView.ItemClickEventArgs e) {
+		public void DrawerItemClick(object sender, Android.Widget.AdapterView.ItemClickEventArgs e) {
 
 			int numval = e.Position;
 
 			if (numval == 0) {
 
-				Android.Content.ISharedPreferences prefs3 = Android.App.Application.Context.GetSharedPreferences("Flexi", Android.Content.FileCreationMode.Private);
+				Android.Content.ISharedPreferences prefs = Android.App.Application.Context.GetSharedPreferences("Flexi", Android.Content.FileCreationMode.Private);
 
-				var editor2 = prefs3.Edit();
-				editor2.PutString("id", "");
-				editor2.PutString("prome", "0");
-				editor2.Commit();
+				var editor = prefs.Edit();
+				editor.PutString("id", "");
+				editor.PutString("prome", "0");
+				editor.Commit();
 
 				// Start the new activity
 
@@ -319,13 +319,13 @@ namespace Aldeza
 
 				place = "Read";
 
-				var transaction9 = SupportFragmentManager.BeginTransaction ();
+				var transaction = SupportFragmentManager.BeginTransaction ();
 
-				inbox_read_frag people_frag7 = new inbox_read_frag (subj,txt,pic);
-				transaction9.Replace(Resource.Id.safas, people_frag7, "Read");
-				transaction9.CommitAllowingStateLoss();
+				inbox_read_frag fragment = new inbox_read_frag (subj,txt,pic);
+				transaction.Replace(Resource.Id.safas, fragment, "Read");
+				transaction.CommitAllowingStateLoss();
 
-				TwoSecDelay ();
+				OneSecDelay ();
 
 			}
 
@@ -338,13 +338,13 @@ namespace Aldeza
 
 				place = "Askplain";
 
-				var transaction9 = SupportFragmentManager.BeginTransaction();
+				var transaction = SupportFragmentManager.BeginTransaction();
 
-				first_ask_fragment people_frag7 = new first_ask_fragment ();
-				transaction9.Replace(Resource.Id.safas, people_frag7, "Askplain");
-				transaction9.CommitAllowingStateLoss();
+				first_ask_fragment fragment = new first_ask_fragment ();
+				transaction.Replace(Resource.Id.safas, fragment, "Askplain");
+				transaction.CommitAllowingStateLoss();
 
-				TwoSecDelay ();
+				OneSecDelay ();
 
 			}
 
@@ -357,13 +357,13 @@ namespace Aldeza
 
 				place = "Explain";
 
-				var transaction9 = SupportFragmentManager.BeginTransaction();
+				var transaction = SupportFragmentManager.BeginTransaction();
 
-				Explain_Flexi people_frag7 = new Explain_Flexi ();
-				transaction9.Replace(Resource.Id.safas, people_frag7,"Explain");
-				transaction9.CommitAllowingStateLoss();
+				Explain_Flexi fragment = new Explain_Flexi ();
+				transaction.Replace(Resource.Id.safas, fragment,"Explain");
+				transaction.CommitAllowingStateLoss();
 
-				TwoSecDelay ();
+				OneSecDelay ();
 
 			}
 
@@ -376,18 +376,18 @@ namespace Aldeza
 
 				place = "Inbox";
 
-				var transaction8 = SupportFragmentManager.BeginTransaction();
+				var transaction = SupportFragmentManager.BeginTransaction();
 
-				Inbox_frag people_frag6 = new Inbox_frag ();
-				transaction8.Replace(Resource.Id.safas, people_frag6, "Inbox");
-				transaction8.CommitAllowingStateLoss();
+				Inbox_frag fragment = new Inbox_frag ();
+				transaction.Replace(Resource.Id.safas, fragment, "Inbox");
+				transaction.CommitAllowingStateLoss();
 
 				btnhome.SetImageResource(Resource.Drawable.ionicons_home_32_b);		
 				btnmerch.SetImageResource(Resource.Drawable.ionicons_briefcase_32_b);		
 				history.SetImageResource(Resource.Drawable.ionicons_chatbubbles_32_b);		
 				inbox.SetImageResource(Resource.Drawable.ionicons_email_32_a);	
 
-				TwoSecDelay ();
+				OneSecDelay ();
 
 			}
 
@@ -400,18 +400,18 @@ namespace Aldeza
 
 				place = "Lottery";
 
-				var transaction5 = SupportFragmentManager.BeginTransaction();
+				var transaction = SupportFragmentManager.BeginTransaction();
 
-				Lottery_frag people_frag5 = new Lottery_frag ();
-				transaction5.Replace(Resource.Id.safas, people_frag5, "Lottery");
-				transaction5.CommitAllowingStateLoss();
+				Lottery_frag fragment = new Lottery_frag ();
+				transaction.Replace(Resource.Id.safas, fragment, "Lottery");
+				transaction.CommitAllowingStateLoss();
 
 				btnhome.SetImageResource(Resource.Drawable.ionicons_home_32_b);				
 				btnmerch.SetImageResource(Resource.Drawable.ionicons_briefcase_32_b);				
 				history.SetImageResource(Resource.Drawable.ionicons_chatbubbles_32_b);	
 				inbox.SetImageResource(Resource.Drawable.ionicons_email_32_d);	
 
-				TwoSecDelay ();
+				OneSecDelay ();
 
 			}
 		}
@@ -423,18 +423,18 @@ namespace Aldeza
 
 				place = "Merchants";
 
-				var transaction2 = SupportFragmentManager.BeginTransaction();
+				var transaction = SupportFragmentManager.BeginTransaction();
 
-				merchant_frag people_frag2 = new merchant_frag ();
-				transaction2.Replace(Resource.Id.safas, people_frag2, "Merchants");
-				transaction2.CommitAllowingStateLoss();
+				merchant_frag fragment = new merchant_frag ();
+				transaction.Replace(Resource.Id.safas, fragment, "Merchants");
+				transaction.CommitAllowingStateLoss();
 
 				btnhome.SetImageResource(Resource.Drawable.ionicons_home_32_b);				
 				btnmerch.SetImageResource(Resource.Drawable.ionicons_briefcase_32_a);				
 				history.SetImageResource(Resource.Drawable.ionicons_chatbubbles_32_b);	
 				inbox.SetImageResource(Resource.Drawable.ionicons_email_32_d);	
 
-				TwoSecDelay ();
+				OneSecDelay ();
 
 
 			}
@@ -449,18 +449,18 @@ namespace Aldeza
 
 				place = "History";
 
-				var transaction3 = SupportFragmentManager.BeginTransaction();
+				var transaction = SupportFragmentManager.BeginTransaction();
 
-				history_frag people_frag3 = new history_frag () {};
-				transaction3.Replace(Resource.Id.safas, people_frag3, "History");
-				transaction3.CommitAllowingStateLoss();
+				history_frag fragment = new history_frag ();
+				transaction.Replace(Resource.Id.safas, fragment, "History");
+				transaction.CommitAllowingStateLoss();
 
 				btnhome.SetImageResource(Resource.Drawable.ionicons_home_32_b);				
 				btnmerch.SetImageResource(Resource.Drawable.ionicons_briefcase_32_b);				
 				history.SetImageResource(Resource.Drawable.ionicons_chatbubbles_32_a);				
 				inbox.SetImageResource(Resource.Drawable.ionicons_email_32_d);		
 
-				TwoSecDelay ();
+				OneSecDelay ();
 
 
 
