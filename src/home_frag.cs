@@ -19,7 +19,7 @@ namespace Aldeza
     public class home_frag : Android.Support.V4.App.Fragment
     {
         string user;
-        int hisabuta;
+        int imagenumber;
         public ImageView theimg;
         public TextView babyp;
         public TextView SAM;
@@ -35,7 +35,7 @@ namespace Aldeza
         {
             string separatedString;
             View view = inflater.Inflate(Resource.Layout.menufirst_page, container, false);
-            hisabuta = 1;
+            imagenumber = 1;
             
 
             TextView balance = view.FindViewById<TextView>(Resource.Id.txtDescription);
@@ -425,7 +425,7 @@ namespace Aldeza
         public void Get_SAMPoints()
         {
             string separatedString;
-            string baby = "0";
+            string sam = "0";
             bool entered = false;
             bool inside = false;
             bool bon = false;
@@ -497,7 +497,7 @@ namespace Aldeza
                                                     switch (numberchecks)
                                                     {
                                                         case 1:
-                                                            baby = reader.Value.ToString();
+                                                            sam = reader.Value.ToString();
                                                             bon = false;
                                                             break;
                                                     }
@@ -523,7 +523,7 @@ namespace Aldeza
                                 }
 
 
-                            SAM.Text = baby;
+                            SAM.Text = sam;
 
                         }
                     }
@@ -541,7 +541,7 @@ namespace Aldeza
             {
                 return;
             }
-            switch (hisabuta)
+            switch (imagenumber)
             {
                 case 0:
                     theimg.SetImageResource(Resource.Drawable.IMAGE_4);
@@ -551,12 +551,12 @@ namespace Aldeza
                     break;
                 case 2:
                     theimg.SetImageResource(Resource.Drawable.IMAGE_7);
-                    hisabuta = -1;
+                    imagenumber = -1;
                     break;
 
             }
 
-            hisabuta++;
+            imagenumber++;
             ChangeImage();
         }
 
