@@ -24,7 +24,7 @@ namespace Aldeza
 			public string txt;
 			public string pic;
 
-			public ImageView vic;
+			public ImageView picview;
 
 			public inbox_read_frag() { }
 
@@ -49,21 +49,21 @@ namespace Aldeza
 
 				View rootView = inflater.Inflate(Resource.Layout.inbox_single, container, false);
 
-				TextView tvt1 = rootView.FindViewById<TextView>(Resource.Id.sub);
-				TextView tvt2 = rootView.FindViewById<TextView>(Resource.Id.txt);
+				TextView subjview = rootView.FindViewById<TextView>(Resource.Id.sub);
+				TextView txtview = rootView.FindViewById<TextView>(Resource.Id.txt);
 
-				vic = rootView.FindViewById<ImageView>(Resource.Id.dashnodebackgroundimage);
+				picview = rootView.FindViewById<ImageView>(Resource.Id.dashnodebackgroundimage);
 
-				tvt1.Text = subj;
-				tvt2.Text = txt;
+				subjview.Text = subj;
+				txtview.Text = txt;
 
-				sakapicnan ();
+				LoadPicture ();
 
 				return rootView;
 
 			}
 
-		public async void sakapicnan(){
+		public async void LoadPicture(){
 
 			try {
 
@@ -71,7 +71,7 @@ namespace Aldeza
 
 
 				imageBitmap = await GetImageBitmapFromUrl (new System.Uri (pic));
-				this.vic.SetImageBitmap (imageBitmap);
+				this.picview.SetImageBitmap (imageBitmap);
 
 
 			} catch {
