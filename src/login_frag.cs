@@ -51,15 +51,15 @@ namespace Aldeza
 			loggedin = false;
 
 			ISharedPreferences prefs = Android.App.Application.Context.GetSharedPreferences("Flexi", FileCreationMode.Private);
-			String namee = prefs.GetString("prome", "0");
-			String namee2 = prefs.GetString("id", "");
+			String prome = prefs.GetString("prome", "0");
+			String savedid = prefs.GetString("id", "");
 
 			login.Visibility = ViewStates.Gone;
 			register.Visibility = ViewStates.Gone;
 			user.Visibility = ViewStates.Gone;
 			pass.Visibility = ViewStates.Gone;
 
-			if (namee != "0" && namee2 != "") {
+			if (prome != "0" && savedid != "") {
 
 				StartActivity (typeof(MainActivity));
 				Finish ();
@@ -134,9 +134,9 @@ namespace Aldeza
 
 							id = user.Text;
 
-							var editor7 = prefs.Edit();
-							editor7.PutString("id", id);
-							editor7.Commit();
+							var editor = prefs.Edit();
+							editor.PutString("id", id);
+							editor.Commit();
 
 							StartActivity (typeof(MainActivity));
 							Finish ();
