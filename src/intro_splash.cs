@@ -22,7 +22,7 @@ namespace Aldeza
 			Android.Manifest.Permission.ReadPhoneState
 		};
 
-		const int RequestLocationId = 0;
+		const int RequestPermissionsId = 0;
 
 		bool asked;
 
@@ -45,7 +45,7 @@ namespace Aldeza
 				return;
 			}
 
-			if((int) Android.OS.Build.VERSION.SdkInt < 23){
+			if(Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M){
 
 				System.Threading.Tasks.Task startupWork = new System.Threading.Tasks.Task(() => { SimulateStartup(); });
 				startupWork.Start();
@@ -74,7 +74,7 @@ namespace Aldeza
 		public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
 		{
 			// if we get some kind of request meaning something is missing
-			if (requestCode == RequestLocationId)
+			if (requestCode == RequestPermissionsId)
 			{
 				
 				if (grantResults.Length > 0 && grantResults[System.Array.IndexOf(permissions, Android.Manifest.Permission.WriteExternalStorage)] == Android.Content.PM.Permission.Granted)
@@ -121,7 +121,7 @@ namespace Aldeza
 
 			// call the permision alert for the first time
 			asked = true;
-			RequestPermissions(Permissionslist, RequestLocationId);
+			RequestPermissions(Permissionslist, RequestPermissionsId);
 		}
 	}
 }
