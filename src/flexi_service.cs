@@ -184,9 +184,9 @@ namespace Aldeza
                                             Intent intent = new Intent(this, typeof(login_frag));
                                             intent.AddFlags(ActivityFlags.ClearTop);
                                             PendingIntent pendingIntent = PendingIntent.GetActivity(this, 0, intent, PendingIntentFlags.OneShot);
-                                            Android.App.Notification.BigTextStyle bre = new Android.App.Notification.BigTextStyle();
-                                            bre.BigText("Congratulations, you just received a new Flexi-Life E-Lottery ticket!");
-                                            var notificationBuilder = new Android.App.Notification.Builder(this).SetSmallIcon(Resource.Drawable.flexinoti).SetContentTitle("Flexi-Life").SetContentText("Congratulations, you just received a new Flexi- Life E - Lottery ticket!").SetAutoCancel(true).SetStyle(bre).SetSound(Android.Media.RingtoneManager.GetDefaultUri(Android.Media.RingtoneType.Notification)).SetContentIntent(pendingIntent);
+                                            Android.App.Notification.BigTextStyle textStyle = new Android.App.Notification.BigTextStyle();
+                                            textStyle.BigText("Congratulations, you just received a new Flexi-Life E-Lottery ticket!");
+                                            var notificationBuilder = new Android.App.Notification.Builder(this).SetSmallIcon(Resource.Drawable.flexinoti).SetContentTitle("Flexi-Life").SetContentText("Congratulations, you just received a new Flexi- Life E - Lottery ticket!").SetAutoCancel(true).SetStyle(textStyle).SetSound(Android.Media.RingtoneManager.GetDefaultUri(Android.Media.RingtoneType.Notification)).SetContentIntent(pendingIntent);
 
                                             int messageId = rnd.Next(0, 9999);
                                             var notificationManager = (NotificationManager)GetSystemService(NotificationService);
