@@ -50,7 +50,6 @@ namespace Aldeza
 
 						separatedString = e.Result.Split ( new[] {"<br>"}, StringSplitOptions.None );
 
-						int hmm=Convert.ToInt32(separatedString[0]);
 
 					
 						for (int i = 0; i < Convert.ToInt32 (separatedString [0]); i++) {
