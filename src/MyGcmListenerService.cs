@@ -48,15 +48,15 @@ namespace Aldeza
                 string str_info = "";
                 // A trailing code starts with "<<|" and ends at the next "|"; everything from
                 // "<<|" on is removed before display.
-                int test = msg_all.IndexOf("<<|");
+                int codestart = msg_all.IndexOf("<<|");
 
-                if (test != -1)
+                if (codestart != -1)
                 {
                     int i = 0;
 
                     // Counts digits after "<<|" up to the closing "|"; e.g. "Hi<<|42|" gives info
                     // 42 and the text "Hi".
-                    for (int e = test + 3; e < msg_all.Length; e++)
+                    for (int e = codestart + 3; e < msg_all.Length; e++)
                     {
                         string tochar = msg_all[e].ToString();
 
@@ -67,8 +67,8 @@ namespace Aldeza
                         else
                         {
                             // Throws if the code between the bars is not a valid integer.
-                            info = System.Convert.ToInt32(msg_all.Substring((test + 3), i));
-                            str_info = msg_all.Substring((test + 3), i);
+                            info = System.Convert.ToInt32(msg_all.Substring((codestart + 3), i));
+                            str_info = msg_all.Substring((codestart + 3), i);
                             break;
                         }
                     }
