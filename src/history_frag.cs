@@ -76,29 +76,29 @@ namespace Aldeza
                                                 }
                                                 if (reader.Name.ToString() == "id")
                                                 {
-                                                    list[(list.Count - 1)].time[0] = 1;
+                                                    list[(list.Count - 1)].state[0] = 1;
                                                 }
 
                                                 if (reader.Name.ToString() == "date")
                                                 {
-                                                    list[(list.Count - 1)].time[1] = 1;
+                                                    list[(list.Count - 1)].state[1] = 1;
                                                 }
                                                 if (reader.Name.ToString() == "authorization")
                                                 {
-                                                    list[(list.Count - 1)].time[2] = 1;
+                                                    list[(list.Count - 1)].state[2] = 1;
                                                 }
 
                                                 if (reader.Name.ToString() == "redeemed")
                                                 {
-                                                    list[(list.Count - 1)].time[3] = 1;
+                                                    list[(list.Count - 1)].state[3] = 1;
                                                 }
                                                 if (reader.Name.ToString() == "amount")
                                                 {
-                                                    list[(list.Count - 1)].time[4] = 1;
+                                                    list[(list.Count - 1)].state[4] = 1;
                                                 }
                                                 if (reader.Name.ToString() == "user_name")
                                                 {
-                                                    list[(list.Count - 1)].time[5] = 1;
+                                                    list[(list.Count - 1)].state[5] = 1;
                                                 }
 
                                             }
@@ -108,38 +108,38 @@ namespace Aldeza
                                     case XmlNodeType.Text:
                                         if (inside == true)
                                         {
-                                            if (list[(list.Count - 1)].time[0] == 1)
+                                            if (list[(list.Count - 1)].state[0] == 1)
                                             {
                                                 list[(list.Count - 1)].id = reader.Value.ToString();
-                                                list[(list.Count - 1)].time[0] = 2;
+                                                list[(list.Count - 1)].state[0] = 2;
                                             }
 
-                                            if (list[(list.Count - 1)].time[1] == 1)
+                                            if (list[(list.Count - 1)].state[1] == 1)
                                             {
                                                 list[(list.Count - 1)].date = reader.Value.ToString();
-                                                list[(list.Count - 1)].time[1] = 2;
+                                                list[(list.Count - 1)].state[1] = 2;
                                             }
-                                            if (list[(list.Count - 1)].time[2] == 1)
+                                            if (list[(list.Count - 1)].state[2] == 1)
                                             {
                                                 list[(list.Count - 1)].auth = reader.Value.ToString();
-                                                list[(list.Count - 1)].time[2] = 2;
+                                                list[(list.Count - 1)].state[2] = 2;
                                             }
 
-                                            if (list[(list.Count - 1)].time[3] == 1)
+                                            if (list[(list.Count - 1)].state[3] == 1)
                                             {
                                                 list[(list.Count - 1)].redeem = reader.Value.ToString();
-                                                list[(list.Count - 1)].time[3] = 2;
+                                                list[(list.Count - 1)].state[3] = 2;
                                             }
 
-                                            if (list[(list.Count - 1)].time[4] == 1)
+                                            if (list[(list.Count - 1)].state[4] == 1)
                                             {
                                                 list[(list.Count - 1)].amount = reader.Value.ToString();
-                                                list[(list.Count - 1)].time[4] = 2;
+                                                list[(list.Count - 1)].state[4] = 2;
                                             }
-                                            if (list[(list.Count - 1)].time[5] == 1)
+                                            if (list[(list.Count - 1)].state[5] == 1)
                                             {
                                                 list[(list.Count - 1)].company = reader.Value.ToString();
-                                                list[(list.Count - 1)].time[5] = 2;
+                                                list[(list.Count - 1)].state[5] = 2;
                                             }
 
                                             if(chid == true)

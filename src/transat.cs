@@ -12,6 +12,6 @@ namespace Aldeza
         public string redeem;
         public string amount;
         public string company;
-        public int[] time = new int[6];
+        public int[] state = new int[6];
     }
 }
